@@ -74,7 +74,7 @@ namespace TestNMConsole
             _answer = (ODEAnswer)e.Result;
 
             var last = _answer.OdeValues[5].T;
-            var gotY1 = _answer.OdeValues[5].Y[1];
+            var gotY1 = _answer.OdeValues[5].Y[0];
 
             var realY1 = RealY1(last);
             Console.WriteLine(string.Format("got {0}, real {1}", gotY1, realY1));
