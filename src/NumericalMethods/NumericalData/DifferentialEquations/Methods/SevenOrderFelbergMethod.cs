@@ -5,7 +5,7 @@ namespace NumericalData.DifferentialEquations.Methods;
 
 public class SevenOrderFelbergMethod
 {
-    private static readonly double[][] Stages =
+    private static readonly double[][] _stages =
     {
         new double[0],
         new[] { 2/27d },
@@ -20,7 +20,7 @@ public class SevenOrderFelbergMethod
         new[] { 2383/4100d, 0, 0, -341/164d, 4496/1025d, -301/82d, 2133/4100d, 45/82d, 45/164d, 18/41d }
     };
 
-    private static readonly double[] Weights = { 41/840d, 0, 0, 0, 0, 34/105d, 9/35d, 9/35d, 9/280d, 9/280d, 41/840d };
+    private static readonly double[] _weights = { 41/840d, 0, 0, 0, 0, 34/105d, 9/35d, 9/35d, 9/280d, 9/280d, 41/840d };
 
     private readonly CauchyProblemContainer _container;
 
@@ -41,9 +41,9 @@ public class SevenOrderFelbergMethod
             var next = i < n ? a + i * step : b;
             var h = next - t;
             var k = new List<double[]>();
-            foreach (var row in Stages)
+            foreach (var row in _stages)
                 k.Add(_container.Evaluate(t + h * row.Sum(), Combine(y, h, row, k)));
-            y = Combine(y, h, Weights, k);
+            y = Combine(y, h, _weights, k);
             t = next;
             answer.OdeValues.Add((t, y));
             worker.ReportProgress((int)(100 * (t - a) / (b - a)), t);
