@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using NumericalData.DifferentialEquations.Data;
 using System.ComponentModel;
 using NumericalData.DifferentialEquations.Methods;
-using Math = System.Math;
 
 namespace TestNMConsole
 {
