@@ -65,7 +65,7 @@ namespace TestNMConsole
 
         static void worker_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            Console.WriteLine("Progress: {0}, current step: {1}", e.ProgressPercentage, (double)e.UserState);
+            Console.WriteLine("Progress: {0}, current step: {1}", e.ProgressPercentage, e.UserState);
         }
 
         static void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -76,7 +76,7 @@ namespace TestNMConsole
             var gotY1 = _answer.OdeValues[5].Y[0];
 
             var realY1 = RealY1(last);
-            Console.WriteLine(string.Format("got {0}, real {1}", gotY1, realY1));
+            Console.WriteLine("got {0}, real {1}", gotY1, realY1);
             Console.ReadLine();
         }
 
