@@ -85,7 +85,7 @@ namespace TestNMConsole
             e.Result = _method.AsyncSolve((double)e.Argument, (BackgroundWorker)sender);
         }
 
-        private static double RealY1(Double t)
+        private static double RealY1(double t)
         {
             return Math.Exp(Math.Sin(Math.Pow(t, 2.0)));
         }
