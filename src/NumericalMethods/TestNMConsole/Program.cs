@@ -20,7 +20,7 @@ namespace TestNMConsole
             // y2' = 10 * t * (y1 ^ 5) * y4
             // y3' = 2 * t * y4
             // y4' = -2 * t * (y3 - 1)
-            // これはt=0で=1の初期条件から出発する
+            // starting at t = 0 from the initial condition y = 1
 
             var equations = new List<string>{"2*t*y1*y4", 
                                              "10*t*(y1^5)*y4", 
